@@ -166,6 +166,8 @@ namespace UnityEngine
             Time.timeScale = 1;
             AudioListener.volume = 1;
             QualitySettings.level = 0;
+            SystemInfo.deviceModel = "Stand-in device";
+            SystemInfo.supportsShadows = true;
             Application.loadedLevelName = level;
             PlayerPrefs.values.Clear();
             Advertisement.availableCount = 0;
