@@ -105,8 +105,12 @@ public static class Scene
 
     private static void Call(GameControl game, string name, string[] args)
     {
+        if (storeOnly.Contains(name))
+        {
+            throw new ArgumentException(name + " is the store's answer alone");
+        }
         MethodInfo method = typeof(GameControl).GetMethods().FirstOrDefault(m => m.Name == name && m.GetParameters().Length == args.Length);
-        if (method == null || storeOnly.Contains(name))
+        if (method == null)
         {
             throw new ArgumentException("GameControl has no command " + name + " taking " + args.Length + " values");
         }

@@ -229,7 +229,7 @@ namespace UnityEngine
         }
 
         /// <summary>Calls a message that behaviours may or may not have, as the engine does.</summary>
-        public static void Message(MonoBehaviour target, string methodName, params object[] args)
+        internal static void Message(MonoBehaviour target, string methodName, params object[] args)
         {
             MethodInfo method = target.GetType().GetMethods(Any).FirstOrDefault(m => m.Name == methodName && m.GetParameters().Length == args.Length);
             if (method != null)
