@@ -42,16 +42,15 @@ public class GamePrefs : MonoBehaviour
 
     public virtual void WritePrefs()
     {
-        string slot = "slot" + gameControl.gameSlot + "_";
-        PlayerPrefs.SetInt(slot + "tokens", gameControl.tokens);
-        PlayerPrefs.SetInt(slot + "activeBoard", gameControl.activeBoard);
-        PlayerPrefs.SetInt(slot + "activeOutfit", gameControl.activeOutfit);
-        PlayerPrefs.SetString(slot + "missions", string.Join(",", gameControl.missions));
-        PlayerPrefs.SetString(slot + "boards", string.Join(",", gameControl.boards));
-        PlayerPrefs.SetString(slot + "outfits", string.Join(",", gameControl.outfits));
-        PlayerPrefs.SetString(slot + "grabs", string.Join(",", gameControl.grabs));
-        PlayerPrefs.SetString(slot + "scores", string.Join(",", gameControl.scores));
-        PlayerPrefs.SetString(slot + "medals", string.Join(",", gameControl.medals));
+        PlayerPrefs.SetInt(Key("tokens"), gameControl.tokens);
+        PlayerPrefs.SetInt(Key("activeBoard"), gameControl.activeBoard);
+        PlayerPrefs.SetInt(Key("activeOutfit"), gameControl.activeOutfit);
+        PlayerPrefs.SetString(Key("missions"), string.Join(",", gameControl.missions));
+        PlayerPrefs.SetString(Key("boards"), string.Join(",", gameControl.boards));
+        PlayerPrefs.SetString(Key("outfits"), string.Join(",", gameControl.outfits));
+        PlayerPrefs.SetString(Key("grabs"), string.Join(",", gameControl.grabs));
+        PlayerPrefs.SetString(Key("scores"), string.Join(",", gameControl.scores));
+        PlayerPrefs.SetString(Key("medals"), string.Join(",", gameControl.medals));
     }
 
     public virtual void ReadPrefs()
@@ -89,7 +88,7 @@ public class GamePrefs : MonoBehaviour
 
     private int ReadInt(string key, int start, bool saved)
     {
-        return saved ? PlayerPrefs.GetInt("slot" + gameControl.gameSlot + "_" + key, start) : start;
+        return saved ? PlayerPrefs.GetInt(Key(key), start) : start;
     }
 
     private int[] ReadList(string key, int[] start, int[] current, bool saved)
@@ -97,12 +96,17 @@ public class GamePrefs : MonoBehaviour
         // Keeps the length that the game uses now, so an edition that cut its lists keeps the cut.
         int[] list = new int[current.Length];
         Array.Copy(start, list, Math.Min(start.Length, list.Length));
-        string[] values = (saved ? PlayerPrefs.GetString("slot" + gameControl.gameSlot + "_" + key, string.Empty) : string.Empty).Split(',', StringSplitOptions.RemoveEmptyEntries);
+        string[] values = (saved ? PlayerPrefs.GetString(Key(key), string.Empty) : string.Empty).Split(',', StringSplitOptions.RemoveEmptyEntries);
         for (int a = 0; a < Math.Min(values.Length, list.Length); a++)
         {
             list[a] = int.Parse(values[a]);
         }
         return list;
+    }
+
+    private string Key(string name)
+    {
+        return "slot" + gameControl.gameSlot + "_" + name;
     }
 
     private void Unlock(int[] list)
