@@ -72,12 +72,7 @@ namespace UnityEngine
             bool received = false;
             foreach (Component c in components.ToList())
             {
-                MethodInfo method = c.GetType().GetMethod(methodName, Engine.Any, Type.EmptyTypes);
-                if (method != null)
-                {
-                    received = true;
-                    Engine.Call(c, method);
-                }
+                received |= Engine.Message(c, methodName);
             }
             if (!received && options == SendMessageOptions.RequireReceiver)
             {
@@ -187,7 +182,7 @@ namespace UnityEngine
             Time.deltaTime = Time.timeScale / 60f;
             Time.time += Time.deltaTime;
             Time.realtimeSinceStartup += 1 / 60f;
-            List<MonoBehaviour> behaviours = objects.SelectMany(o => o.components).OfType<MonoBehaviour>().ToList();
+            List<MonoBehaviour> behaviours = Behaviours();
             foreach (MonoBehaviour b in behaviours.Where(b => !b.awake))
             {
                 b.awake = true;
@@ -228,23 +223,20 @@ namespace UnityEngine
             keys.Clear();
         }
 
-        /// <summary>Calls a message that behaviours may or may not have, as the engine does.</summary>
-        internal static void Message(MonoBehaviour target, string methodName, params object[] args)
+        internal static List<MonoBehaviour> Behaviours()
         {
-            MethodInfo method = target.GetType().GetMethods(Any).FirstOrDefault(m => m.Name == methodName && m.GetParameters().Length == args.Length);
-            if (method != null)
-            {
-                Call(target, method, args);
-            }
+            return objects.SelectMany(o => o.components).OfType<MonoBehaviour>().ToList();
         }
 
-        internal static void Call(Component target, MethodInfo method, params object[] args)
+        /// <summary>Calls a message that a component may or may not have, as the engine does; true when it had it.</summary>
+        internal static bool Message(Component target, string methodName, params object[] args)
         {
-            object result = method.Invoke(target, args);
-            if (result is IEnumerator routine && target is MonoBehaviour owner)
+            MethodInfo method = target.GetType().GetMethods(Any).FirstOrDefault(m => m.Name == methodName && m.GetParameters().Length == args.Length);
+            if (method != null && method.Invoke(target, args) is IEnumerator routine && target is MonoBehaviour owner)
             {
                 owner.StartCoroutine_Auto(routine);
             }
+            return method != null;
         }
 
         internal static void Step(Routine r)
@@ -351,7 +343,7 @@ namespace UnityEngine
         public static void LoadLevel(string level)
         {
             loadedLevelName = level;
-            foreach (MonoBehaviour b in Engine.objects.SelectMany(o => o.components).OfType<MonoBehaviour>().ToList())
+            foreach (MonoBehaviour b in Engine.Behaviours())
             {
                 Engine.Message(b, "OnLevelWasLoaded", 0);
             }
