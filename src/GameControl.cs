@@ -179,7 +179,7 @@ public class GameControl : MonoBehaviour
             {
                 if (myWidth == 480)
                 {
-                    int lastOne = (((Array) supported).Length - 1);
+                    int lastOne = supported.Length - 1;
                     myWidth = supported[lastOne].width;
                     myHeight = supported[lastOne].height;
                 }
@@ -398,12 +398,12 @@ public class GameControl : MonoBehaviour
             PlaySound(((AudioClip) Resources.Load("splash_normal")));
         }
         totalScore = 0;
-        for (int j = 0; j < ((Array) scores).Length; j++)
+        for (int j = 0; j < scores.Length; j++)
         {
             totalScore = totalScore + scores[j];
         }
         totalStars = 0;
-        for (int k = 0; k < ((Array) medals).Length; k++)
+        for (int k = 0; k < medals.Length; k++)
         {
             if (medals[k] != 0)
             {
@@ -823,7 +823,7 @@ public class GameControl : MonoBehaviour
                 int nextMission = (activeMission + 1);
                 // The next mission is unlocked only if it exists and is still locked (0).
                 // Replaying an already unlocked mission leaves endUnlocked false.
-                if (nextMission < ((Array) missions).Length)
+                if (nextMission < missions.Length)
                 {
                     if (missions[nextMission] == 0)
                     {
@@ -1146,12 +1146,12 @@ public class GameControl : MonoBehaviour
             yield return new WaitForSeconds(1.0f);
         }
         totalScore = 0;
-        for (int a = 0; a < ((Array) scores).Length; a++)
+        for (int a = 0; a < scores.Length; a++)
         {
             totalScore = totalScore + scores[a];
         }
         totalStars = 0;
-        for (int a1 = 0; a1 < ((Array) medals).Length; a1++)
+        for (int a1 = 0; a1 < medals.Length; a1++)
         {
             if (medals[a1] != 0)
             {
@@ -1294,7 +1294,7 @@ public class GameControl : MonoBehaviour
         {
             UnlockAchievementGoogle("CgkIiqzI3tocEAIQBw");
         }
-        int av1 = ((Array) boards).Length;
+        int av1 = boards.Length;
         num = 0;
         // Index 0 of boards and outfits and grabs 0 to 3 are not counted, so only further unlocks
         // add to the count. Owned (1) and equipped (10 and up) both count because the test is > 0.
@@ -1305,7 +1305,7 @@ public class GameControl : MonoBehaviour
                 num += 1;
             }
         }
-        int av = ((Array) outfits).Length;
+        int av = outfits.Length;
         for (int a1 = 1; a1 < av; a1++)
         {
             if (outfits[a1] > 0)
@@ -1313,7 +1313,7 @@ public class GameControl : MonoBehaviour
                 num += 1;
             }
         }
-        for (int a2 = 4; a2 < ((Array) grabs).Length; a2++)
+        for (int a2 = 4; a2 < grabs.Length; a2++)
         {
             if (grabs[a2] > 0)
             {
@@ -1431,7 +1431,7 @@ public class GameControl : MonoBehaviour
     {
         // Returns true only if every medal is gold (1). An empty medals array also returns true.
         bool hasGold = true;
-        for (int a = 0; a < ((Array) medals).Length; a++)
+        for (int a = 0; a < medals.Length; a++)
         {
             if (medals[a] != 1)
             {
@@ -1780,7 +1780,7 @@ public class GameControl : MonoBehaviour
         // Any grab whose name is currently in this slot goes back to plain owned (1) before the
         // new one takes the slot. cnt1 moves with cnt2, so grabs and grabNames are assumed to
         // share indices.
-        for (cnt2 = 0; cnt2 < ((Array) grabNames).Length; cnt2++)
+        for (cnt2 = 0; cnt2 < grabNames.Length; cnt2++)
         {
             if (grabNames[cnt2] == activeGrabs[whichSlot])
             {
@@ -1821,7 +1821,7 @@ public class GameControl : MonoBehaviour
         // Rebuilds the four slot names from the encoded grabs array: 10, 20, 30 and 40 map to
         // slots 0 to 3. Values 0 and 1 leave the slots untouched, so stale names remain if nothing
         // is equipped.
-        for (cnt2 = 0; cnt2 < ((Array) grabs).Length; cnt2++)
+        for (cnt2 = 0; cnt2 < grabs.Length; cnt2++)
         {
             if (grabs[cnt2] == 10)
             {
