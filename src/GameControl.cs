@@ -147,30 +147,27 @@ public class GameControl : MonoBehaviour
         }
         if (mac && !Application.isEditor)
         {
-            bool loop = false;
+            bool found1024x640 = false;
             Resolution[] supported = Screen.resolutions;
-            int resCounter = 0;
-            Resolution[] tempStar1 = supported;
-            int resCounterCap = tempStar1.Length;
-            for (; resCounter < resCounterCap; resCounter++)
+            for (int resCounter = 0; resCounter < supported.Length; resCounter++)
             {
                 // On desktop the code prefers 1024x640 when it is offered. Otherwise it uses the
                 // last 1024-wide mode with an aspect ratio of at least 1.6, and if there is none
                 // it falls back to the last listed resolution.
-                if (tempStar1[resCounter].width == 1024)
+                if (supported[resCounter].width == 1024)
                 {
-                    if (tempStar1[resCounter].width == 1024 && tempStar1[resCounter].height == 640)
+                    if (supported[resCounter].width == 1024 && supported[resCounter].height == 640)
                     {
-                        loop = true;
+                        found1024x640 = true;
                     }
-                    else if ((float) tempStar1[resCounter].width / (float) tempStar1[resCounter].height >= 1.6f)
+                    else if ((float) supported[resCounter].width / (float) supported[resCounter].height >= 1.6f)
                     {
-                        myWidth = tempStar1[resCounter].width;
-                        myHeight = tempStar1[resCounter].height;
+                        myWidth = supported[resCounter].width;
+                        myHeight = supported[resCounter].height;
                     }
                 }
             }
-            if (loop)
+            if (found1024x640)
             {
                 myWidth = 1024;
                 myHeight = 640;
