@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using Boo.Lang.Runtime;
 using UnityEngine;
 using UnityEngine.Advertisements;
 
@@ -1109,7 +1108,7 @@ public class GameControl : MonoBehaviour
     public virtual string UnlockAchievementID(string whichName)
     {
         string unlockMe = string.Empty;
-        if (RuntimeServices.EqualityOperator(_achievements, null))
+        if (_achievements == null)
         {
             return unlockMe;
         }
@@ -1118,7 +1117,7 @@ public class GameControl : MonoBehaviour
         {
             for (int cnt = 0; cnt < achievementsCount; cnt++)
             {
-                string testID = _achievements[cnt].achievementId.ToString();
+                string testID = _achievements[cnt].achievementId;
                 if (whichName == testID)
                 {
                     print(("GOOGLE: check " + testID + " " + _achievements[cnt].state.ToString()));
@@ -1126,7 +1125,7 @@ public class GameControl : MonoBehaviour
                     // skipped.
                     if (_achievements[cnt].state.ToString() == "1")
                     {
-                        unlockMe = _achievements[cnt].achievementId.ToString();
+                        unlockMe = _achievements[cnt].achievementId;
                         PlayGameServices.unlockAchievement(unlockMe, true);
                     }
                 }

@@ -1,5 +1,5 @@
-// Stand-in for the UnityScript and Boo runtimes that Unity ships: the growable array and the
-// equality helper that code converted from UnityScript calls.
+// Stand-in for the UnityScript runtime that Unity ships: the growable array that code converted
+// from UnityScript calls.
 using System;
 using System.Collections.Generic;
 
@@ -22,17 +22,6 @@ namespace UnityScript.Lang
                 result.SetValue(items[i], i);
             }
             return result;
-        }
-    }
-}
-
-namespace Boo.Lang.Runtime
-{
-    public static class RuntimeServices
-    {
-        public static bool EqualityOperator(object lhs, object rhs)
-        {
-            return Equals(lhs, rhs);
         }
     }
 }
