@@ -1770,19 +1770,14 @@ public class GameControl : MonoBehaviour
 
     public virtual void updateGrab(int whichID, int whichSlot)
     {
-        int cnt1;
-        int cnt2;
-        cnt1 = 0;
         // Any grab whose name is currently in this slot goes back to plain owned (1) before the
-        // new one takes the slot. cnt1 moves with cnt2, so grabs and grabNames are assumed to
-        // share indices.
-        for (cnt2 = 0; cnt2 < grabNames.Length; cnt2++)
+        // new one takes the slot. grabs and grabNames share indices.
+        for (int cnt = 0; cnt < grabNames.Length; cnt++)
         {
-            if (grabNames[cnt2] == activeGrabs[whichSlot])
+            if (grabNames[cnt] == activeGrabs[whichSlot])
             {
-                grabs[cnt1] = 1;
+                grabs[cnt] = 1;
             }
-            cnt1++;
         }
         activeGrabs[whichSlot] = grabNames[whichID];
         // An equipped grab stores its slot as (slot + 1) * 10, so slot 0 stores 10 and slot 3
@@ -1811,40 +1806,36 @@ public class GameControl : MonoBehaviour
 
     public virtual void initGrabs()
     {
-        int cnt1;
-        int cnt2;
-        cnt1 = 0;
         // Rebuilds the four slot names from the encoded grabs array: 10, 20, 30 and 40 map to
         // slots 0 to 3. Values 0 and 1 leave the slots untouched, so stale names remain if nothing
         // is equipped.
-        for (cnt2 = 0; cnt2 < grabs.Length; cnt2++)
+        for (int cnt = 0; cnt < grabs.Length; cnt++)
         {
-            if (grabs[cnt2] == 10)
+            if (grabs[cnt] == 10)
             {
-                activeGrabs[0] = grabNames[cnt1];
+                activeGrabs[0] = grabNames[cnt];
             }
             else
             {
-                if (grabs[cnt2] == 20)
+                if (grabs[cnt] == 20)
                 {
-                    activeGrabs[1] = grabNames[cnt1];
+                    activeGrabs[1] = grabNames[cnt];
                 }
                 else
                 {
-                    if (grabs[cnt2] == 30)
+                    if (grabs[cnt] == 30)
                     {
-                        activeGrabs[2] = grabNames[cnt1];
+                        activeGrabs[2] = grabNames[cnt];
                     }
                     else
                     {
-                        if (grabs[cnt2] == 40)
+                        if (grabs[cnt] == 40)
                         {
-                            activeGrabs[3] = grabNames[cnt1];
+                            activeGrabs[3] = grabNames[cnt];
                         }
                     }
                 }
             }
-            cnt1++;
         }
     }
 
