@@ -1147,14 +1147,14 @@ public class GameControl : MonoBehaviour
             totalScore = totalScore + scores[a];
         }
         totalStars = 0;
-        for (int a1 = 0; a1 < medals.Length; a1++)
+        for (int a = 0; a < medals.Length; a++)
         {
-            if (medals[a1] != 0)
+            if (medals[a] != 0)
             {
                 // Same star rule as in Start: a stored medal m in 1..3 is worth 4 - m stars, and 0
                 // adds nothing. Both totals must stay in step because achievements read
                 // totalStars.
-                totalStars = totalStars + (4 - medals[a1]);
+                totalStars = totalStars + (4 - medals[a]);
             }
         }
         string slevelName = Application.loadedLevelName;
@@ -1211,8 +1211,7 @@ public class GameControl : MonoBehaviour
             return;
         }
         int percent = 0;
-        float num = 0;
-        num = totalStars;
+        float num = totalStars;
         if (lite)
         {
             // Lite has a single star achievement that is full at 15 stars. The full game uses 30,
@@ -1290,28 +1289,26 @@ public class GameControl : MonoBehaviour
         {
             UnlockAchievementGoogle("CgkIiqzI3tocEAIQBw");
         }
-        int av1 = boards.Length;
         num = 0;
         // Index 0 of boards and outfits and grabs 0 to 3 are not counted, so only further unlocks
         // add to the count. Owned (1) and equipped (10 and up) both count because the test is > 0.
-        for (int a = 1; a < av1; a++)
+        for (int a = 1; a < boards.Length; a++)
         {
             if (boards[a] > 0)
             {
                 num += 1;
             }
         }
-        int av = outfits.Length;
-        for (int a1 = 1; a1 < av; a1++)
+        for (int a = 1; a < outfits.Length; a++)
         {
-            if (outfits[a1] > 0)
+            if (outfits[a] > 0)
             {
                 num += 1;
             }
         }
-        for (int a2 = 4; a2 < grabs.Length; a2++)
+        for (int a = 4; a < grabs.Length; a++)
         {
-            if (grabs[a2] > 0)
+            if (grabs[a] > 0)
             {
                 num += 1;
             }
