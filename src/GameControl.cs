@@ -1616,13 +1616,13 @@ public class GameControl : MonoBehaviour
 
     public virtual void loadSlot(int whichSlot)
     {
-        GamePrefs gme = ((GamePrefs) UnityEngine.Object.FindObjectOfType(typeof(GamePrefs)));
-        if (gme)
+        GamePrefs gamePrefs = ((GamePrefs) UnityEngine.Object.FindObjectOfType(typeof(GamePrefs)));
+        if (gamePrefs)
         {
-            gme.WritePrefs();
+            gamePrefs.WritePrefs();
             gameSlot = whichSlot;
-            gme.WriteSlot();
-            gme.ReadPrefs();
+            gamePrefs.WriteSlot();
+            gamePrefs.ReadPrefs();
         }
         previewOutfit(activeOutfit);
         previewBoard(activeBoard);
@@ -1676,12 +1676,12 @@ public class GameControl : MonoBehaviour
 
     public virtual void SavePrefs()
     {
-        GamePrefs gme = ((GamePrefs) UnityEngine.Object.FindObjectOfType(typeof(GamePrefs)));
-        if (gme)
+        GamePrefs gamePrefs = ((GamePrefs) UnityEngine.Object.FindObjectOfType(typeof(GamePrefs)));
+        if (gamePrefs)
         {
             // Saving depends on a GamePrefs object in the scene. Without one nothing is written.
-            gme.WriteSlot();
-            gme.WritePrefs();
+            gamePrefs.WriteSlot();
+            gamePrefs.WritePrefs();
         }
     }
 
@@ -1740,8 +1740,8 @@ public class GameControl : MonoBehaviour
 
     public virtual void previewOutfit(int whichID)
     {
-        GameObject crazyBoarder = GameObject.Find("SnowBoarder");
-        crazyBoarder.renderer.material.mainTexture = ((Texture2D) Resources.Load(("outfit" + whichID), typeof(Texture2D)));
+        GameObject snowBoarder = GameObject.Find("SnowBoarder");
+        snowBoarder.renderer.material.mainTexture = ((Texture2D) Resources.Load(("outfit" + whichID), typeof(Texture2D)));
         // The intro animation follows the outfit index, so introNames must have an entry for every
         // outfit ID.
         activeIntro = whichID;
@@ -1863,10 +1863,10 @@ public class GameControl : MonoBehaviour
 
     public virtual void resetAll()
     {
-        GamePrefs gme = ((GamePrefs) UnityEngine.Object.FindObjectOfType(typeof(GamePrefs)));
-        if (gme)
+        GamePrefs gamePrefs = ((GamePrefs) UnityEngine.Object.FindObjectOfType(typeof(GamePrefs)));
+        if (gamePrefs)
         {
-            gme.ResetPrefs();
+            gamePrefs.ResetPrefs();
         }
         activeBoard = 0;
         activeOutfit = 0;
@@ -1878,10 +1878,10 @@ public class GameControl : MonoBehaviour
 
     public virtual void unlockAll()
     {
-        GamePrefs gme = ((GamePrefs) UnityEngine.Object.FindObjectOfType(typeof(GamePrefs)));
-        if (gme)
+        GamePrefs gamePrefs = ((GamePrefs) UnityEngine.Object.FindObjectOfType(typeof(GamePrefs)));
+        if (gamePrefs)
         {
-            gme.UnlockPrefs();
+            gamePrefs.UnlockPrefs();
         }
     }
 
